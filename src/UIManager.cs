@@ -21,8 +21,9 @@ public class UIManager : MonoBehaviour
     {
         keysLeft.text = "Keys left:";
         keysLeftValue.text = num.ToString();
-        // Each call starts a new two-second timer; an earlier timer can clear text shown by a
-        // later call.
+        // Each call ends the earlier two-second timer and starts a new one, so the text stays two
+        // seconds after the latest call.
+        StopAllCoroutines();
         StartCoroutine(Wait());
     }
 

@@ -117,6 +117,8 @@ namespace UnityEngine
             }
         }
 
+        public void StopAllCoroutines() => routines.Clear();
+
         internal void Resume()
         {
             foreach (var due in routines.FindAll(r => r.at <= Host.time))

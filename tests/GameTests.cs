@@ -117,6 +117,19 @@ public class GameTests
     }
 
     [Fact]
+    public void SecondKeysLeftMessageStaysTwoSeconds()
+    {
+        Scenes.Touch(protag, Scenes.Get("Exit"), "OnTriggerEnter2D");
+        Scenes.Press(player, 0, 1);
+        Scenes.Touch(protag, Scenes.Get("Exit"), "OnTriggerEnter2D");
+        Host.Frame(1.5f);
+        Host.Frame(0.5f);
+        Assert.Equal("Keys left:1", KeysLeft());
+        Host.Frame(1.5f);
+        Assert.Equal("", KeysLeft());
+    }
+
+    [Fact]
     public void ProtagTouchingAntagEndsTheGame()
     {
         Scenes.Touch(protag, Scenes.Get("Antag"), "OnCollisionEnter2D");
