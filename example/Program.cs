@@ -87,7 +87,6 @@ public static class Scenes
 
     public static GameObject Get(string name) => Host.objects.Find(o => o.name == name);
 
-
     public static void Press(Player player, float x, float jump)
     {
         player.movement.value = new Vector2(x, 0);
