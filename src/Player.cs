@@ -91,8 +91,7 @@ public class Player : MonoBehaviour
         }
         else
         {
-            Vector2 velocityVector = new Vector2(0, body.velocity.y);
-            body.velocity = velocityVector;
+            body.velocity = new Vector2(0, body.velocity.y);
             anim.SetBool("isRunning", false);
         }
 
@@ -101,7 +100,7 @@ public class Player : MonoBehaviour
         {
             interactable.Interact();
         }
-        else if (Physics2D.OverlapArea(new Vector2(gameObject.transform.position.x - .3f, transform.position.y - 1.55f), new Vector2(gameObject.transform.position.x + .3f, transform.position.y - 1.55f)) != null && jumpOrInteract != 0 && previousFrameJumpInteractInput == 0) {
+        else if (Physics2D.OverlapArea(new Vector2(transform.position.x - .3f, transform.position.y - 1.55f), new Vector2(transform.position.x + .3f, transform.position.y - 1.55f)) != null && jumpOrInteract != 0 && previousFrameJumpInteractInput == 0) {
             body.AddForce(new Vector2(0f, jumpForce), ForceMode2D.Impulse);
         }
         else if(jumpOrInteract != 0 && onLadder)
@@ -116,7 +115,7 @@ public class Player : MonoBehaviour
     {
         // Only the protag reports the catch, so one collision ends the game once rather than
         // twice.
-        if((gameObject.tag == "Protag" && collision.gameObject.tag == "Antag"))
+        if(gameObject.tag == "Protag" && collision.gameObject.tag == "Antag")
         {
             uIMan.AntagWin();
         }
