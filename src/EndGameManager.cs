@@ -18,11 +18,11 @@ public class EndGameManager : MonoBehaviour
         winner = PlayerPrefs.GetString("winner", "niether");
         if (winner == "protag")
         {
-            winnerImage.GetComponent<Image>().sprite = protagWin;
+            winnerImage.sprite = protagWin;
         }
         else if (winner == "antag")
         {
-            winnerImage.GetComponent<Image>().sprite = antagWin;
+            winnerImage.sprite = antagWin;
         }
     }
 
